@@ -4,7 +4,6 @@
 // outlive the program as a firewall's do. On Windows the real firewall's COM classes are used.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using NetFwTypeLib;
