@@ -20,19 +20,21 @@ class Program
                 UserID = "root",
                 Password = password
             }.ConnectionString;
-            var conn = new MySqlConnection
+            using (var conn = new MySqlConnection
             {
                 ConnectionString = connectionString
-            };
-            conn.Open();
+            })
+            {
+                conn.Open();
 
-            var cmd = conn.CreateCommand();
-            cmd.CommandText = "CREATE USER IF NOT EXISTS 'caldaro'@'%' IDENTIFIED BY '<app-db-password>';";
-            cmd.ExecuteNonQuery();
-            cmd.CommandText = "GRANT ALL PRIVILEGES ON *.* TO 'caldaro'@'%' WITH GRANT OPTION";
-            cmd.ExecuteNonQuery();
+                var cmd = conn.CreateCommand();
+                cmd.CommandText = "CREATE USER IF NOT EXISTS 'caldaro'@'%' IDENTIFIED BY '<app-db-password>';";
+                cmd.ExecuteNonQuery();
+                cmd.CommandText = "GRANT ALL PRIVILEGES ON *.* TO 'caldaro'@'%' WITH GRANT OPTION";
+                cmd.ExecuteNonQuery();
 
-            conn.Close();
+                conn.Close();
+            }
            
             RemoveFromFirewall();
             INetFwRule firewallRule = (INetFwRule)Activator.CreateInstance(
